@@ -17,6 +17,8 @@ namespace System.Runtime.CompilerServices
     )]
     sealed partial class NullableAttribute : Attribute
     {
+        public readonly byte[] NullableFlags;
+
         /// <summary>
         /// A single flag applies to the whole type, including any nested type arguments.
         /// </summary>
@@ -46,6 +48,8 @@ namespace System.Runtime.CompilerServices
     )]
     sealed partial class NullableContextAttribute : Attribute
     {
+        public readonly byte Flag;
+
         /// <summary>
         /// Sets the default nullability for members inside this context that carry no
         /// NullableAttribute of their own.

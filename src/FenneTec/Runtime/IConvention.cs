@@ -1,0 +1,7 @@
+namespace FenneTec.Runtime
+{
+    public interface IConvention
+    {
+        void Apply(ConfigurationRoot configuration);
+    }
+}

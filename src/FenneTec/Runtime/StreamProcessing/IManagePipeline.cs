@@ -1,0 +1,7 @@
+namespace FenneTec.Runtime.StreamProcessing
+{
+    public interface IManagePipeline
+    {
+        int DisruptorRingSize { get; set; }
+    }
+}

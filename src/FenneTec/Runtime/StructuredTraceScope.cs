@@ -1,0 +1,7 @@
+namespace FenneTec.Runtime
+{
+    public enum StructuredTraceScope
+    {
+        Runtime
+    }
+}
