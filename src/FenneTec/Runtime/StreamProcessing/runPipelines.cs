@@ -16,7 +16,7 @@ namespace FenneTec.Runtime.StreamProcessing
         readonly FenneTec.Runtime.ITrace _trace;
         readonly System.IServiceProvider container;
 
-        public RunPipelines(System.IServiceProvider container, FenneTec.Runtime.ITrace trace)
+        public RunPipelines(System.IServiceProvider container, FenneTec.Runtime.ITrace trace = null)
         {
             _trace = trace ?? new FenneTec.Runtime.NoOpTracer();
             this.container = container;
