@@ -70,11 +70,10 @@ namespace FenneTec.Runtime.StreamProcessing
             var serviceCollection = configuration.ServiceCollection;
             
             serviceCollection.AddSingleton(pipelines);
-            
+            serviceCollection.AddSingleton<IDispatchMessages>(_ => new Dispatcher(pipeline));
             var eventPipelineConfiguration = new MessageDispatchingExtensionPoint(pipelineSettings, serviceCollection, pipeline, configuration);
             callback?.Invoke(eventPipelineConfiguration);
-            // Unlike the overload above, this returns the new extension point for chaining and
-            // registers no IDispatchMessages.
+            // Unlike the overload above, this returns the new extension point for chaining.
             return eventPipelineConfiguration;
         }
     }
