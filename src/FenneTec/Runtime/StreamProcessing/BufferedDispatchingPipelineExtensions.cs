@@ -30,9 +30,7 @@ namespace FenneTec.Runtime.StreamProcessing
             {
                 Router = router
             };
-            // The cast assumes the configuration root is a SettingsExtensionPoint; any other root
-            // type throws InvalidCastException here.
-            var pipelines = ((SettingsExtensionPoint)configuration.ConfigurationRoot).Settings.GetOrCreate<Pipelines>();
+            var pipelines = configuration.ConfigurationRoot.Settings.GetOrCreate<Pipelines>();
             pipelines.Add(pipeline);
             var serviceCollection = configuration.ServiceCollection;
             // The same Pipelines instance is registered on every call, so the container may hold
