@@ -25,7 +25,7 @@ namespace FenneTec.Runtime.StreamProcessing
         {
             // The pipeline gets its own settings object built from the parent configuration's
             // settings.
-            FenneTec.Runtime.ConfigurationSettings.ISettings pipelineSettings = new Settings(configuration.Settings);
+            ISettings pipelineSettings = new Settings(configuration.Settings);
             var pipeline = new DispatchingPipeline(Guid.NewGuid().ToString(), pipelineSettings)
             {
                 Router = router
@@ -58,7 +58,7 @@ namespace FenneTec.Runtime.StreamProcessing
             // Registering the convention is what adds the hosted service that starts the
             // pipelines.
             configuration.RegisterConvention(new EventPipelineConventions());
-            FenneTec.Runtime.ConfigurationSettings.ISettings pipelineSettings = new Settings(configuration.Settings);
+            ISettings pipelineSettings = new Settings(configuration.Settings);
             var pipeline = new DispatchingPipeline(Guid.NewGuid().ToString(), pipelineSettings)
             {
                 Router = router

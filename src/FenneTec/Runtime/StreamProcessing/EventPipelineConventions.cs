@@ -2,11 +2,11 @@ namespace FenneTec.Runtime.StreamProcessing
 {
     using Microsoft.Extensions.DependencyInjection;
 
-    public class EventPipelineConventions : FenneTec.Runtime.IConvention
+    public class EventPipelineConventions : IConvention
     {
         /// <summary>
         /// Adds RunPipelines as a hosted service, so pipelines start and stop with the host.
         /// </summary>
-        public void Apply(FenneTec.Runtime.ConfigurationRoot configuration) => configuration.ServiceCollection.AddHostedService<RunPipelines>();
+        public void Apply(ConfigurationRoot configuration) => configuration.ServiceCollection.AddHostedService<RunPipelines>();
     }
 }

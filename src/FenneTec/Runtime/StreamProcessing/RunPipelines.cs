@@ -13,12 +13,12 @@ namespace FenneTec.Runtime.StreamProcessing
     {
 #region configuration
 
-        readonly FenneTec.Runtime.ITrace _trace;
-        readonly System.IServiceProvider container;
+        readonly ITrace _trace;
+        readonly IServiceProvider container;
 
-        public RunPipelines(System.IServiceProvider container, FenneTec.Runtime.ITrace trace = null)
+        public RunPipelines(IServiceProvider container, ITrace trace = null)
         {
-            _trace = trace ?? new FenneTec.Runtime.NoOpTracer();
+            _trace = trace ?? new NoOpTracer();
             this.container = container;
         }
 #endregion

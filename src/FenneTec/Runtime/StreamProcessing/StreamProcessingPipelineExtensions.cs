@@ -27,7 +27,7 @@ namespace FenneTec.Runtime.StreamProcessing
         internal static HandlerRuntimeConfiguration StreamProcessingPipeline(this HandlerRuntimeConfiguration configuration, ProcessingPipeline pipeline, Action<StreamProcessingPipelineConfiguration> callback)
         {
             configuration.RegisterConvention(new EventPipelineConventions());
-            FenneTec.Runtime.ConfigurationSettings.ISettings pipelineSettings = new Settings(configuration.Settings);
+            ISettings pipelineSettings = new Settings(configuration.Settings);
             var pipelines = configuration.Settings.GetOrCreate<Pipelines>();
             pipelines.Add(pipeline);
             var serviceCollection = configuration.ServiceCollection;
