@@ -22,18 +22,18 @@ namespace System.Runtime.CompilerServices
         /// <summary>
         /// A single flag applies to the whole type, including any nested type arguments.
         /// </summary>
-        public NullableAttribute(byte s)
+        public NullableAttribute(byte flag)
         {
-            NullableFlags = new byte[] { s };
+            NullableFlags = new byte[] { flag };
         }
 
         /// <summary>
         /// One flag per type position, in the order the compiler walks the type's generic arguments
         /// and array elements.
         /// </summary>
-        public NullableAttribute(byte[] s)
+        public NullableAttribute(byte[] flags)
         {
-            NullableFlags = s;
+            NullableFlags = flags;
         }
     }
 
@@ -54,6 +54,6 @@ namespace System.Runtime.CompilerServices
         /// Sets the default nullability for members inside this context that carry no
         /// NullableAttribute of their own.
         /// </summary>
-        public NullableContextAttribute(byte s) => Flag = s;
+        public NullableContextAttribute(byte flag) => Flag = flag;
     }
 }
