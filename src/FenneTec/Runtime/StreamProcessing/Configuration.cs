@@ -57,8 +57,8 @@ public static class Configuration
     /// </summary>
     public static StreamProcessingPipelineConfiguration DisruptorRingSize(this StreamProcessingPipelineConfiguration configuration, int ringSize)
     {
-        if (configuration.Pipeline is IManagePipeline ip)
-            ip.DisruptorRingSize = ringSize;
+        if (configuration.Pipeline is IManagePipeline managePipeline)
+            managePipeline.DisruptorRingSize = ringSize;
 
         return configuration;
     }
